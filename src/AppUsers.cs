@@ -16,6 +16,8 @@ public class AppUsers : MonoBehaviour
 
     public APPTYPE AppType = APPTYPE.BOY;
 
+    public string ServiceUrl = "https://appusers-service.example/appusers/?method=user.register";
+
     public enum APPTYPE
     {
         UNSORTED,
@@ -211,7 +213,7 @@ public class AppUsers : MonoBehaviour
         form.AddField("appname", Application.productName );
         form.AddField("appid", Application.bundleIdentifier );
 
-        WWW www = new WWW("https://appusers-service.example/appusers/?method=user.register", form);
+        WWW www = new WWW(ServiceUrl, form);
 
         // The request has to finish before error or text can be read.
         yield return www; // обязательно, иначе ничего не работает

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CustomWaypointCircuit : MonoBehaviour
+{
+    public Transform[] waypoints;
+}
