@@ -71,7 +71,7 @@ namespace UnityEngine
         private static int level;
         public static string[] names { get; set; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         public static int GetQualityLevel() { return level; }
-        public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+        public static void SetQualityLevel(int index) { level = index; }
     }
 
     // The machine's memory (MB) and cores, unless a test sets them.
