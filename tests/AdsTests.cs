@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
-using P = AdsManager.PeriodType;
 
 public class AdsTests : SceneTest
 {
@@ -16,7 +15,7 @@ public class AdsTests : SceneTest
 
     string Next() { Run(2.1f); return Shown(); }
 
-    string Relaunched(P p, double s = 0)
+    string Relaunched(AdsManager.PeriodType p, double s = 0)
     {
         PlayerHost.NewLaunch();
         Ads();
@@ -55,9 +54,9 @@ public class AdsTests : SceneTest
     [Fact]
     public void OffKept()
     {
-        Assert.Equal("AdMob: banner loaded\nAppLovin: interstitial shown\n", Relaunched(P.Session));
-        Assert.Equal("", Relaunched(P.Custom, 65.9));
-        Assert.Equal("", Relaunched(P.Day));
+        Assert.Equal("AdMob: banner loaded\nAppLovin: interstitial shown\n", Relaunched(AdsManager.PeriodType.Session));
+        Assert.Equal("", Relaunched(AdsManager.PeriodType.Custom, 65.9));
+        Assert.Equal("", Relaunched(AdsManager.PeriodType.Day));
         a.EnabledAds(AdsManager.AdType.ALL);
         Assert.Contains("AppLovin", Shown());
     }

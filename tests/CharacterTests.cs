@@ -3,10 +3,6 @@ using UnityEngine.AI;
 using Xunit;
 using static Weapon.WeaponID;
 using static Xunit.Assert;
-using CW = CutsceneCharacterControllerChangeWeapon;
-using CS = CutsceneCharacterControllerShoot;
-using CA = CutsceneCharacterControllerAim;
-using CM = CutsceneCharacterControllerMoveToPoint;
 
 public class CharacterTests : CutTest
 {
@@ -25,11 +21,11 @@ public class CharacterTests : CutTest
 		var rh = g.AddComponent<RagdollHelper>();
 		g.AddComponent<CutsceneCharacterController>();
 		var c = Cut(9);
-		Item<CW>(c, 0, ("actor", g), ("weapon", Pistol));
-		Item<CW>(c, .5f, ("actor", g), ("weapon", Rifle));
-		Item<CM>(c, 0, ("actor", g), ("target", Object("M", new Vector3(10, 0, 6)).transform));
-		Item<CA>(c, 2, ("actor", g), ("aimTarget", Object("T", new Vector3(0, 5, 6)).transform));
-		Item<CS>(c, 2.5f, ("actor", g), ("Duration", 1.5f));
+		Item<CutsceneCharacterControllerChangeWeapon>(c, 0, ("actor", g), ("weapon", Pistol));
+		Item<CutsceneCharacterControllerChangeWeapon>(c, .5f, ("actor", g), ("weapon", Rifle));
+		Item<CutsceneCharacterControllerMoveToPoint>(c, 0, ("actor", g), ("target", Object("M", new Vector3(10, 0, 6)).transform));
+		Item<CutsceneCharacterControllerAim>(c, 2, ("actor", g), ("aimTarget", Object("T", new Vector3(0, 5, 6)).transform));
+		Item<CutsceneCharacterControllerShoot>(c, 2.5f, ("actor", g), ("Duration", 1.5f));
 		c.Play();
 		Run(1); Equal(3.5f, an.GetFloat("Forward"), 3);
 		Run(2);
@@ -83,10 +79,10 @@ public class CharacterTests : CutTest
 	{
 		var p = Object("P");
 		var c = Cut(2);
-		Item<CW>(c, 0, ("actor", p), ("weapon", Rifle));
-		Item<CM>(c, 0, ("actor", p), ("target", p.transform));
-		Item<CA>(c, 0, ("actor", p), ("aimTarget", p.transform));
-		Item<CS>(c, 0, ("actor", p), ("Duration", 1f));
+		Item<CutsceneCharacterControllerChangeWeapon>(c, 0, ("actor", p), ("weapon", Rifle));
+		Item<CutsceneCharacterControllerMoveToPoint>(c, 0, ("actor", p), ("target", p.transform));
+		Item<CutsceneCharacterControllerAim>(c, 0, ("actor", p), ("aimTarget", p.transform));
+		Item<CutsceneCharacterControllerShoot>(c, 0, ("actor", p), ("Duration", 1f));
 		c.Play();
 		Run(2);
 		DoesNotContain("Exception", Output);
