@@ -90,7 +90,7 @@ public static class Program
         building.AddComponent<MeshRenderer>();
         building.AddComponent<AddLodGroup>().CreateLodGroup();
         LOD lod = building.GetComponent<LODGroup>().GetLODs()[0];
-        Debug.Log("LOD group on Building: " + lod.renderers.Length + " renderers, culled under " + lod.screenRelativeTransitionHeight * 100 + "% of screen height");
+        Debug.Log("LOD group on Building: " + lod.renderers.Length + " renderers, culled under " + (lod.screenRelativeTransitionHeight * 100).ToString("F0") + "% of screen height");
         GTAQualitySettingsParams.SavedQualitySetting = 0;
         Object("Quality", Vector3.zero).AddComponent<AutoQualitySettingSystem>();
 
@@ -101,7 +101,7 @@ public static class Program
         for (int s = 1; s <= 7; s++)
         {
             Run(1);
-            Debug.Log("t=" + s + "s Gangster " + gangster.transform.position + " Forward " + animator.GetFloat("Forward").ToString("F2") + " WeaponID " + animator.GetFloat("WeaponID")
+            Debug.Log("t=" + s + "s Gangster " + gangster.transform.position + " facing " + gangster.transform.forward + " Forward " + animator.GetFloat("Forward").ToString("F2") + " WeaponID " + animator.GetFloat("WeaponID")
                 + ", Car " + car.transform.position + ", Player " + player.transform.position + " facing " + player.transform.forward + ", Extra " + extra.transform.position + " facing " + extra.transform.forward);
         }
         Debug.Log("Intro over: " + hidden());
