@@ -30,7 +30,7 @@ namespace AppUsersService
                         string answer = null;
                         if (req.HttpMethod == "POST" && req.Url.AbsolutePath == "/appusers/" && req.QueryString["method"] == "user.register")
                         {
-                            NameValueCollection form = ReadForm(req.ContentType ?? "", new StreamReader(req.InputStream).ReadToEnd());
+                            NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(req.InputStream).ReadToEnd());
                             string email = form["email"];
                             answer = "{\"status\":\"error\",\"message\":\"empty e-mail\"}";
                             if (!string.IsNullOrEmpty(email))
@@ -50,24 +50,6 @@ namespace AppUsersService
                 }
             }) { IsBackground = true }.Start();
             return listener;
-        }
-
-        private static NameValueCollection ReadForm(string type, string body)
-        {
-            if (!type.StartsWith("multipart/"))
-            {
-                return HttpUtility.ParseQueryString(body);
-            }
-            var form = new NameValueCollection();
-            foreach (string part in body.Split("--" + type.Split("boundary=")[1].Split(';')[0].Trim('"')))
-            {
-                int head = part.IndexOf("\r\n\r\n"), name = part.IndexOf(" name=\"") + 7;
-                if (head > 0 && name > 6 && name < head)
-                {
-                    form[part.Substring(name, part.IndexOf('"', name) - name)] = part[(head + 4)..^2];
-                }
-            }
-            return form;
         }
     }
 }
