@@ -140,9 +140,10 @@ public static class Program
         Debug.Log("== Ads");
         AdsManager ads = Scene<AdsManager>();
         GameObject badge = Object("Rewarded badge", Vector3.zero);
+        Object("Watch video button", Vector3.zero).transform.parent = badge.transform;
         badge.AddComponent<DirtyHackDisableNoAds>();
         Run(0.1f);
-        Debug.Log("Rewarded badge shown: " + badge.activeSelf + " (online: " + AdsManager.IsInternetConection() + ", video ready: " + AdsManager.IsReadyRewardedVideoStatic() + ")");
+        Debug.Log("Rewarded badge shown: " + badge.transform.GetChild(0).gameObject.activeSelf + " (online: " + AdsManager.IsInternetConection() + ", video ready: " + AdsManager.IsReadyRewardedVideoStatic() + ")");
         for (int i = 0; i < 5; i++)
         {
             Debug.Log("Interstitial asked for at t=" + Time.time.ToString("F1") + "s");

@@ -28,17 +28,17 @@ public class AdsManager : MonoBehaviour {
 
     public static AdsManager Instance { get; set; }
 
-    public string AdbuddizIdANDROID;
-    public string AdbuddizIdIOS;
+    public string AdbuddizIdANDROID = string.Empty;
+    public string AdbuddizIdIOS = string.Empty;
 
-    public string AdMobBannerIdANDROID;
-    public string AdMobInterstitialIdANDROID;
+    public string AdMobBannerIdANDROID = "YOUR_ADMOB_BANNER_ID_ANDROID";
+    public string AdMobInterstitialIdANDROID = "YOUR_ADMOB_INTERSTITIAL_ID_ANDROID";
 
-    public string AdMobBannerIdIOS;
-    public string AdMobInterstitialIdIOS;
+    public string AdMobBannerIdIOS = "YOUR_ADMOB_BANNER_ID_IOS";
+    public string AdMobInterstitialIdIOS = "YOUR_ADMOB_INTERSTITIAL_ID_IOS";
 
-    public string UnityAdsIdANDROID;
-    public string UnityAdsIdIOS;
+    public string UnityAdsIdANDROID = "YOUR_UNITY_ADS_GAME_ID_ANDROID";
+    public string UnityAdsIdIOS = "YOUR_UNITY_ADS_GAME_ID_IOS";
 
     [HideInInspector]
     public bool exitAds;
@@ -92,21 +92,6 @@ public class AdsManager : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        AdbuddizIdANDROID = string.Empty;
-
-        UnityAdsIdANDROID = "YOUR_UNITY_ADS_GAME_ID_ANDROID";
-
-        AdMobBannerIdANDROID = "YOUR_ADMOB_BANNER_ID_ANDROID";
-        AdMobInterstitialIdANDROID = "YOUR_ADMOB_INTERSTITIAL_ID_ANDROID";
-
-        
-        AdbuddizIdIOS = string.Empty;
-
-        UnityAdsIdIOS = "YOUR_UNITY_ADS_GAME_ID_IOS";
-
-        AdMobBannerIdIOS = "YOUR_ADMOB_BANNER_ID_IOS";
-        AdMobInterstitialIdIOS = "YOUR_ADMOB_INTERSTITIAL_ID_IOS";
-
         showAds = true;
         enabled = true;
 

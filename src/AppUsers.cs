@@ -157,9 +157,9 @@ public class AppUsers : MonoBehaviour
         _fail = fail;
 
         DateTime dTime = DateTime.Now;
-        // Local offset from UTC; .Hours drops minutes, so +5:30 is sent as 5.
+        // Local offset from UTC in hours; +5:30 is sent as 5.5.
         TimeSpan dSpan = dTime - dTime.ToUniversalTime();
-        int timeZoomHours = dSpan.Hours;
+        float timeZoomHours = (float)dSpan.TotalHours;
 
         Dictionary<string, object> data = new Dictionary<string, object>();
         data.Add("locale", toLocale(Application.systemLanguage));
@@ -237,7 +237,7 @@ public class AppUsers : MonoBehaviour
         Debug.Log(data);
         Dictionary<string, object> responce = Json.Deserialize(data) as Dictionary<string, object>;
 
-        string status = responce["status"].ToString();
+        string status = responce == null ? string.Empty : responce["status"].ToString();
 
         if (status == "ok")
         {
@@ -270,9 +270,14 @@ public class AppUsers : MonoBehaviour
 
     private void error(string data)
     {
-        // On a network error both callbacks are dropped and fail is never called.
+        var temp = _fail;
         _success = null;
         _fail = null;
         Debug.Log(data);
+
+        if (temp != null)
+        {
+            temp();
+        }
     }
 }

@@ -27,7 +27,7 @@ public class CutsceneTweenPosition : CinemaActorAction {
 	public override void UpdateTime(GameObject Actor, float time, float deltaTime)
     {
         Actor.transform.LookAt(tracker.target);
-        Actor.transform.Translate(transform.forward * speed * Time.deltaTime);
+        Actor.transform.Translate(Vector3.forward * speed * deltaTime);
 	}
 
 	public override void End(GameObject Actor)

@@ -25,12 +25,15 @@ public class AdsTests : SceneTest
 
     static void Video() { Advertisement.fills = true; Advertisement.Initialize(""); }
 
-    GameObject Badge() { var b = Object("B"); b.AddComponent<DirtyHackDisableNoAds>(); Run(0.1f); return b; }
+    GameObject Badge() { var b = Object("B"); Object("Icon").transform.parent = b.transform; b.AddComponent<DirtyHackDisableNoAds>(); Run(0.1f); return b.transform.GetChild(0).gameObject; }
 
     [Fact]
     public void InTurn()
     {
-        Ads();
+        a = Object("Main Camera").AddComponent<AdsManager>();
+        a.UnityAdsIdANDROID = "game";
+        Run(0.1f);
+        Assert.Equal("game", a.UnityAdsIdANDROID);
         Assert.Contains("AppLovin", Shown());
         Assert.Equal("", Shown());
         Assert.Contains("Unity Ads", Next());
@@ -93,9 +96,10 @@ public class AdsTests : SceneTest
         Assert.False(Badge().activeSelf);
         Advertisement.fills = false;
         Ads();
-        Assert.False(Badge().activeSelf);
-        Video();
         var b = Badge();
+        Assert.False(b.activeSelf);
+        Video();
+        Run(0.1f);
         Assert.True(b.activeSelf);
         Application.internetReachability = NetworkReachability.NotReachable;
         Run(0.1f);

@@ -38,7 +38,7 @@ public class UserTests : SceneTest
     {
         Users(ServiceUrl);
         Email("a@x");
-        string info = "{\"locale\":\"en\",\"timezone\":" + TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).Hours + ",\"name\":\"\",\"email\":\"a@x\"}";
+        string info = "{\"locale\":\"en\",\"timezone\":" + TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalHours + ",\"name\":\"\",\"email\":\"a@x\"}";
         Assert.Contains(Form("a@x") + info + ", appname=Game, appid=com.example.game}", Output);
         Assert.Equal(1, ok);
         Assert.True(AppUsers.IsRegistered);
@@ -56,10 +56,10 @@ public class UserTests : SceneTest
     {
         Users("http://127.0.0.1:1/");
         Email("a@x");
-        Assert.Equal((0, 0), (ok, fail));
+        Assert.Equal((0, 1), (ok, fail));
         u.ServiceUrl = ServiceUrl;
         Email("");
-        Assert.Equal((0, 1), (ok, fail));
+        Assert.Equal((0, 2), (ok, fail));
         Assert.False(AppUsers.IsRegistered);
     }
 
