@@ -196,8 +196,12 @@ public class AppUsers : MonoBehaviour
     {
         Debug.Log("get info: " + result.RawResult);
         Dictionary<string, object> data = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-        // Throws if the profile has no email field, for example when the email permission was
-        // refused.
+        if (data == null || !data.ContainsKey("email"))
+        {
+            // No email, for example when the email permission was refused: registration fails.
+            error("Error: no email in the profile");
+            return;
+        }
         string email = data["email"].ToString();
 
         StartCoroutine(registerUser(email, result.RawResult));

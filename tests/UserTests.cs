@@ -71,5 +71,9 @@ public class UserTests : SceneTest
         Wait(() => u.LoginFBAndRegisterUser(() => ok++));
         Assert.Contains(Form("b@y") + "{\"name\":\"Bo\",\"email\":\"b@y\"}, appname", Output);
         Assert.Equal(1, ok);
+        FB.profile.Remove("email");
+        AppUsers.IsRegistered = false;
+        Wait(() => u.LoginFBAndRegisterUser(() => ok++, () => fail++));
+        Assert.Equal((1, 1), (ok, fail));
     }
 }
