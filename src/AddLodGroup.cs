@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class AddLodGroup : MonoBehaviour {
 
-	public AddLodGroup() {}
-
 	public void CreateLodGroup ()
 	{
 		// Adds a single-level LOD group, so below the threshold the renderers are culled rather

@@ -121,12 +121,8 @@ public class AdsManager : MonoBehaviour {
         RequestAdmobInter();
         
 
-        string gameId = string.Empty;
-        
         // The Android game id is used on every platform.
-        gameId = UnityAdsIdANDROID;
-        
-        Advertisement.Initialize(gameId);
+        Advertisement.Initialize(UnityAdsIdANDROID);
     }
 
     public void EnabledAds(AdType adTypes = AdType.Banner)
@@ -304,10 +300,8 @@ public class AdsManager : MonoBehaviour {
 
     private void RequestAdMobBanner()
     {
-        string actualAdId = AdMobBannerIdANDROID;
-
         // Create a 320x50 banner at the bottom of the screen.
-        bannerView = new BannerView(actualAdId, AdSize.Banner, AdPosition.Bottom);
+        bannerView = new BannerView(AdMobBannerIdANDROID, AdSize.Banner, AdPosition.Bottom);
 
         // Create an empty ad request.
         AdRequest request = createAdRequest();
@@ -319,10 +313,8 @@ public class AdsManager : MonoBehaviour {
 
     private void RequestAdmobInter()
     {
-        string actualAdId = AdMobInterstitialIdANDROID;
-
         // Initialize an InterstitialAd.
-        interstitial = new InterstitialAd(actualAdId);
+        interstitial = new InterstitialAd(AdMobInterstitialIdANDROID);
 
         // Each request builds a new InterstitialAd, so the handler is attached to each new object.
         interstitial.OnAdClosed += HandleInterstitialClosed;

@@ -59,7 +59,7 @@ public class CutsceneCharacterController : MonoBehaviour {
     private void LateUpdate()
     {
         //Weapon
-        if ((Time.fixedTime > lastFixedTime))
+        if (Time.fixedTime > lastFixedTime)
         {
             lastFixedTime = Time.fixedTime;
             if(m_ragdolThis.ragdolled == false)
@@ -96,7 +96,7 @@ public class CutsceneCharacterController : MonoBehaviour {
             Destroy(currentWeapon.gameObject);
         var newWeapon = WeaponAsset.Instance.GetWeapon(weapon);
 
-        GameObject weaponGO = Instantiate(newWeapon.gameObject) as GameObject;
+        GameObject weaponGO = Instantiate(newWeapon.gameObject);
         currentWeapon = weaponGO.GetComponent<Weapon>();
         currentWeapon.transform.SetParent(boneForWeapon);
         currentWeapon.transform.localPosition = Vector3.zero;

@@ -30,7 +30,6 @@ public class CutsceneCharacterControllerShoot : CinemaActorAction
     /// </summary>
     public override void UpdateTime(GameObject Actor, float time, float deltaTime)
     {
-        float fracComplete = time / Duration;
         if (character && character.currentWeapon)
             character.currentWeapon.WeaponAmmo = 99;
     }

@@ -64,9 +64,8 @@ public class CutsceneController : MonoBehaviour {
         // A request made while a cutscene plays is dropped, not queued.
         if (currentCutscene != null)
             return;
-        Cutscene cut = cutscene as Cutscene;
         // A clone is played and destroyed at finish, so the entry in cutscenes stays reusable.
-        currentCutscene = Instantiate(cut);
+        currentCutscene = Instantiate(cutscene);
         currentCutscene.Optimize();
         for (int i = 0; i < UIToHide.Length; i++)
         {
@@ -83,7 +82,7 @@ public class CutsceneController : MonoBehaviour {
                 c.gameObject.SetActive(false);
             }
         }
-        currentCutscene.CutsceneFinished += new CutsceneHandler(OnFinishedCutscene);
+        currentCutscene.CutsceneFinished += OnFinishedCutscene;
         currentCutscene.Play();
         // Reading Instance finds the caption UI or instantiates it from its prefab.
         cutsceneUI = CutsceneUI.Instance;

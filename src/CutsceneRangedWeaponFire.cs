@@ -31,7 +31,6 @@ public class CutsceneRangedWeaponFire : CinemaActorAction
 
     public override void UpdateTime(GameObject Actor, float time, float deltaTime)
     {
-        float fracComplete = time / Duration;
         // Ammo is refilled every tick until End stops the attack.
         targetWeapon.WeaponAmmo = 99;
     }
