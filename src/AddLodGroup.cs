@@ -6,12 +6,12 @@ public class AddLodGroup : MonoBehaviour {
 	{
 		// Adds a single-level LOD group, so below the threshold the renderers are culled rather
 		// than swapped for a lower mesh.
-		LODGroup groups = this.gameObject.AddComponent<LODGroup>();
-		LOD build = new LOD();
-		build.renderers = this.gameObject.GetComponents<MeshRenderer>();
+		LODGroup lodGroup = this.gameObject.AddComponent<LODGroup>();
+		LOD lod = new LOD();
+		lod.renderers = this.gameObject.GetComponents<MeshRenderer>();
 		// The object is culled once its height drops under 15% of the screen height.
-		build.screenRelativeTransitionHeight = 0.15f;
+		lod.screenRelativeTransitionHeight = 0.15f;
 
-		groups.SetLODs(new LOD[] { build });
+		lodGroup.SetLODs(new LOD[] { lod });
 	}
 }

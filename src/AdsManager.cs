@@ -58,11 +58,11 @@ public class AdsManager : MonoBehaviour {
     private bool admobInterShown;
     private bool unityadsInterShown;
     private bool adbuddizInterShown;
-    private bool applovingInterShown;
+    private bool applovinInterShown;
     private bool startappShown;
 
     public delegate void RewardedVideoDelegate();
-    private RewardedVideoDelegate rewarededVideoComplete;
+    private RewardedVideoDelegate rewardedVideoComplete;
 
     private string keyDisableTimeBanner = "AdsManager_DisableAd_Time_Banner";
     private string keyDisableTimeInter = "AdsManager_DisableAd_Time_Inter";
@@ -204,9 +204,9 @@ public class AdsManager : MonoBehaviour {
 
         // Each network gets one try per round. The flag is set before the readiness check, so a
         // network that isn't ready is skipped until the round resets.
-        if (!applovingInterShown)
+        if (!applovinInterShown)
         {
-            applovingInterShown = true;
+            applovinInterShown = true;
             if (AppLovin.HasPreloadedInterstitial())
             {
                 AppLovin.ShowInterstitial();
@@ -248,7 +248,7 @@ public class AdsManager : MonoBehaviour {
         admobInterShown = false;
         unityadsInterShown = false;
         adbuddizInterShown = false;
-        applovingInterShown = false;
+        applovinInterShown = false;
         startappShown = false;
     }
 
@@ -273,7 +273,7 @@ public class AdsManager : MonoBehaviour {
     {
         // The callback is kept until a completion event; if neither network is ready it stays
         // stored and may fire later.
-        rewarededVideoComplete = complete;
+        rewardedVideoComplete = complete;
 
         if (AppLovin.IsIncentInterstitialReady())
         {
@@ -466,22 +466,22 @@ public class AdsManager : MonoBehaviour {
 
     private void DidFail(string adBuddizRewardedVideo)
     {
-        rewarededVideoComplete = null;
+        rewardedVideoComplete = null;
     }
 
     private void DidNotComplete()
     {
-        rewarededVideoComplete = null;
+        rewardedVideoComplete = null;
     }
 
     private void DidComplete()
     {
-        if (rewarededVideoComplete != null)
+        if (rewardedVideoComplete != null)
         {
             // The callback is cleared before it runs, so a second completion event, or a callback
             // that starts another video, doesn't pay the reward twice.
-            RewardedVideoDelegate temp = rewarededVideoComplete;
-            rewarededVideoComplete = null;
+            RewardedVideoDelegate temp = rewardedVideoComplete;
+            rewardedVideoComplete = null;
 
             temp();
         }

@@ -159,11 +159,11 @@ public class AppUsers : MonoBehaviour
         DateTime dTime = DateTime.Now;
         // Local offset from UTC in hours; +5:30 is sent as 5.5.
         TimeSpan dSpan = dTime - dTime.ToUniversalTime();
-        float timeZoomHours = (float)dSpan.TotalHours;
+        float timeZoneHours = (float)dSpan.TotalHours;
 
         Dictionary<string, object> data = new Dictionary<string, object>();
         data.Add("locale", toLocale(Application.systemLanguage));
-        data.Add("timezone", timeZoomHours);
+        data.Add("timezone", timeZoneHours);
         data.Add("name", string.Empty);
         data.Add("email", email);        
 
@@ -239,9 +239,9 @@ public class AppUsers : MonoBehaviour
     private void complete(string data)
     {
         Debug.Log(data);
-        Dictionary<string, object> responce = Json.Deserialize(data) as Dictionary<string, object>;
+        Dictionary<string, object> response = Json.Deserialize(data) as Dictionary<string, object>;
 
-        string status = responce == null ? string.Empty : responce["status"].ToString();
+        string status = response == null ? string.Empty : response["status"].ToString();
 
         if (status == "ok")
         {

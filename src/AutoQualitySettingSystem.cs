@@ -27,11 +27,11 @@ public class AutoQualitySettingSystem : MonoBehaviour {
         }
         else
         {
-            DoAutoQualite();
+            DoAutoQuality();
         }
     }
 
-    private void DoAutoQualite()
+    private void DoAutoQuality()
     {
         // Under 1500 MB of RAM, or only one level, gives level 0. Under 6 cores, or two levels,
         // gives level 1. Otherwise level 2.

@@ -13,13 +13,13 @@ public class CutsceneCharacterController : MonoBehaviour {
     public Transform boneForWeapon;
 
     private float lastFixedTime;
-    private RagdollHelper m_ragdolThis;
+    private RagdollHelper m_ragdollHelper;
 
     void Awake()
     {
         navMeshAgent = GetComponent<NavMeshAgent>();
         animator = GetComponent<Animator>();
-        m_ragdolThis = GetComponent<RagdollHelper>();
+        m_ragdollHelper = GetComponent<RagdollHelper>();
         if (boneForWeapon == null)
         {
             // When no bone is set in the inspector, the humanoid right hand is used.
@@ -62,7 +62,7 @@ public class CutsceneCharacterController : MonoBehaviour {
         if (Time.fixedTime > lastFixedTime)
         {
             lastFixedTime = Time.fixedTime;
-            if(m_ragdolThis.ragdolled == false)
+            if(m_ragdollHelper.ragdolled == false)
             {
                 if (currentWeapon)
                     currentWeapon.ManualUpdate(Time.fixedDeltaTime);

@@ -20,15 +20,15 @@ public class CutsceneUI : MonoBehaviour
         get {
             if (_instance == null)
             {
-                var findedUnitFactory = FindObjectOfType<CutsceneUI>();
-                if (findedUnitFactory != null)
+                var foundInstance = FindObjectOfType<CutsceneUI>();
+                if (foundInstance != null)
                 {
-                    _instance = findedUnitFactory;
+                    _instance = foundInstance;
                 }
                 else
                 {
-                    var unitFactory = Resources.Load<CutsceneUI>(PREFAB_NAME);
-                    _instance = Instantiate(unitFactory);
+                    var prefab = Resources.Load<CutsceneUI>(PREFAB_NAME);
+                    _instance = Instantiate(prefab);
                 }
             }
             return _instance;
